@@ -594,10 +594,14 @@ public class gamemanager : MonoBehaviour
  
     void SfxON()
     {
+        PlayerPrefs.SetInt("Sounds", 0);
+        AudioListener.volume = 1;
     }
  
     void SfxOFF()
     {
+        PlayerPrefs.SetInt("Sounds", 1);
+        AudioListener.volume = 0;
     }
     //graphics
 

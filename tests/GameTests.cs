@@ -41,4 +41,14 @@ public class GameTests
         Program.Load();
         Assert.False(Find("Main Menu/Tutorial").activeSelf);
     }
+
+    [Fact]
+    public void SoundButtonMutesThenUnmutes()
+    {
+        Launch();
+        Run("call GameManager Sfx");
+        Assert.Equal((0f, 1), (AudioListener.volume, PlayerPrefs.GetInt("Sounds")));
+        Run("call GameManager Sfx");
+        Assert.Equal((1f, 0), (AudioListener.volume, PlayerPrefs.GetInt("Sounds")));
+    }
 }
