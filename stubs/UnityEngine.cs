@@ -185,9 +185,9 @@ namespace UnityEngine
                     Schedule((routine.Current as WaitForSeconds)?.seconds ?? 0, routine);
                 }
             }
-            catch (TargetInvocationException e)
+            catch (Exception e)
             {
-                Console.WriteLine(e.InnerException);
+                Console.WriteLine(e.InnerException ?? e);
             }
         }
 
