@@ -347,8 +347,8 @@ public class gamemanager : MonoBehaviour
         }
 
         // While Special is held, time runs at 0.4 and the bar drains 1.25 per scaled second. That
-        // is 0.5 per real second, so a full bar lasts about 2 real seconds.
-        if (PlayerPower.SlowMo && yieldSlowMo && GameStarted && PlayerPrefs.GetInt("GameOver") == 0 && GameObject.Find("Power Bar").GetComponent<Image>().fillAmount > 0)
+        // is 0.5 per real second, so a full bar lasts about 2 real seconds. A pause keeps time at 0.
+        if (PlayerPower.SlowMo && yieldSlowMo && GameStarted && PlayerPrefs.GetInt("GameOver") == 0 && Time.timeScale != 0 && GameObject.Find("Power Bar").GetComponent<Image>().fillAmount > 0)
         {
             if (CFInput.GetButton("Special"))
             {
@@ -368,10 +368,10 @@ public class gamemanager : MonoBehaviour
         // Only one of SlowMo, Eye, Beam, Skull and Ufo is handled per frame, in this order.
         if (PlayerPower.SlowMo)
         {
-            if (GameStarted && PlayerPrefs.GetInt("GameOver") == 0)
+            if (GameStarted && PlayerPrefs.GetInt("GameOver") == 0 && Time.timeScale != 0)
             {
 
-                if (GameObject.Find("Power Bar").GetComponent<Image>().fillAmount < 0.1f)
+                if (GameObject.Find("Power Bar").GetComponent<Image>().fillAmount < 0.1f && yieldSlowMo)
                 {
 
                     GameObject.Find("Power Bar").GetComponent<Image>().color = new Color(255f, 0f, 0.47f);
@@ -446,7 +446,7 @@ public class gamemanager : MonoBehaviour
 
                 // Below a quarter bar, the beam locks until FillBeam sets refillBeam again 3 s
                 // later.
-                if (GameObject.Find("Power Bar").GetComponent<Image>().fillAmount < 0.25f)
+                if (GameObject.Find("Power Bar").GetComponent<Image>().fillAmount < 0.25f && refillBeam == true)
                 {
                     refillBeam = false;
                     GameObject.Find("Power Bar").GetComponent<Image>().color = new Color(1f, 0f, 0.47f);
@@ -496,7 +496,7 @@ public class gamemanager : MonoBehaviour
                     GameObject.Find("Power Bar").GetComponent<Image>().color = new Color(1f, 0f, 0.47f);
                 }
 
-                if (GameObject.Find("Power Bar").GetComponent<Image>().fillAmount < 0.25f)
+                if (GameObject.Find("Power Bar").GetComponent<Image>().fillAmount < 0.25f && refillBeam == true)
                 {
                     refillBeam = false;
                     GameObject.Find("Power Bar").GetComponent<Image>().color = new Color(1f, 0f, 0.47f);

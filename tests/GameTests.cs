@@ -189,6 +189,10 @@ public class GameTests
         Launch();
         Run("power SlowMo", "call GameManager StartGame 1", "press Special", "frames 10");
         Assert.Equal(0.4f, Time.timeScale);
+        Run("press Pause", "frames 2", "release Pause");
+        Assert.Equal(0f, Time.timeScale);
+        Run("press Pause", "frames 1", "release Pause");
+        Assert.Equal(0.4f, Time.timeScale);
         Assert.InRange(Bar.fillAmount, 0.85f, 0.95f);
         Run("release Special", "pref GravitySwitch 1", "frames 1");
         Assert.Equal(0.4f, Time.timeScale);
@@ -197,12 +201,22 @@ public class GameTests
         Run("press Special", "frames 97");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new Color(255f, 0f, 0.47f), Bar.color);
+        Run("press Pause", "frames 2", "release Pause");
+        Assert.Equal(0f, Time.timeScale);
+        Run("press Pause", "frames 1", "release Pause");
         Bar.fillAmount = 1;
         Run("frames 175");
         Assert.Equal(1f, Time.timeScale);
         Run("frames 8");
         Assert.Equal(0.4f, Time.timeScale);
         Assert.Equal(Green, Bar.color);
+        Run("frames 300");
+        Assert.Equal(new Color(255f, 0f, 0.47f), Bar.color);
+        Assert.True(Bar.fillAmount > 0);
+        for (int i = 0; i < 180 && !Bar.color.Equals(Green); i++) Run("frames 1");
+        Assert.Equal(Green, Bar.color);
+        Run("press Pause", "frames 2", "release Pause");
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
@@ -224,6 +238,8 @@ public class GameTests
         Assert.Equal(1f, Bar.fillAmount);
         Run("frames 15");
         Assert.True(Bar.fillAmount < 1);
+        Run("frames 235");
+        Assert.False(BeamOn());
     }
 
     [Fact]
@@ -240,6 +256,8 @@ public class GameTests
         Assert.InRange(shield.GetComponent<SpriteRenderer>().color.a, 0f, 0.2f);
         Run("press Special", "frames 30");
         Assert.Equal(Red, Bar.color);
+        Assert.Equal(0, PlayerPrefs.GetInt("Shield"));
+        Run("frames 200");
         Assert.Equal(0, PlayerPrefs.GetInt("Shield"));
     }
 
