@@ -546,10 +546,8 @@ public class gamemanager : MonoBehaviour
 
     public void Shoot()
     {
-        Vector3 NewPosition = new Vector3(GameObject.Find("Player").transform.position.x, GameObject.Find("Player").transform.position.y, GameObject.Find("Player").transform.position.z);
-
         GameObject.Find("Power Bar").GetComponent<Image>().fillAmount = GameObject.Find("Power Bar").GetComponent<Image>().fillAmount - 0.32f;
-        GameObject Shot = Instantiate(Resources.Load("Shot") as GameObject, NewPosition, Quaternion.Euler(new Vector3(90, 0, 0)));
+        GameObject Shot = Instantiate(Resources.Load("Shot") as GameObject, GameObject.Find("Player").transform.position, Quaternion.Euler(new Vector3(90, 0, 0)));
         Rigidbody rb = Shot.GetComponent<Rigidbody>();
         // The shot is pushed along this object's right axis with a force of 400.
         rb.AddForce(transform.right * 400);
